@@ -139,7 +139,7 @@ public class Cube : MonoBehaviour {
 			transform.localScale = newScale;
 			renderer.material.color = Color.Lerp(startColor, Color.blue, t);
 			
-			yield return new WaitForSeconds(0.016666668f);
+			yield return new WaitForSeconds(1f / 60f);
 		}
 	}
 }

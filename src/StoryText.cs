@@ -85,7 +85,7 @@ public class StoryText : MonoBehaviour {
 			float alpha = GetComponent<UnityEngine.UI.Text>().color.a;
 			alpha -= 0.01f;
 			GetComponent<UnityEngine.UI.Text>().color = new Color(1, 1, 1, alpha);
-			yield return new WaitForSeconds(0.016666668f);
+			yield return new WaitForSeconds(1f / 60f);
 		}
 		inTransition = false;
 	}
@@ -98,7 +98,7 @@ public class StoryText : MonoBehaviour {
 			float alpha = GetComponent<UnityEngine.UI.Text>().color.a;
 			alpha += 0.01f;
 			GetComponent<UnityEngine.UI.Text>().color = new Color(1, 1, 1, alpha);
-			yield return new WaitForSeconds(0.016666668f);
+			yield return new WaitForSeconds(1f / 60f);
 		}
 		// Text stays fully visible for 2 s before fading out, and inTransition stays set
 		// throughout.
