@@ -15,7 +15,7 @@ public class Grid : MonoBehaviour {
 	void Start () {
 		cubes = new List<Cube>();
 		float xextent = xSize / 2f;
-		// The z extent is offset by 10, so the field runs from 2.5 to 27.5 block widths in z
+		// The z extent is offset by 10, so the field runs from -2.5 to 21.5 block widths in z
 		// rather than centred on zero.
 		float yextent = (ySize / 2f) - 10;
 		for(int x = 0; x < xSize; x++)
